@@ -1,0 +1,4 @@
+// Stand-in for DOTween: SnowBall.cs names its namespace and calls nothing of it.
+namespace DG.Tweening
+{
+}

@@ -57,6 +57,8 @@ public class SnowBallTests
 		Assert.Equal(stays, ball.gameObject.activeSelf);
 		Assert.Equal(otherStays, other.gameObject.activeSelf);
 		Assert.Equal(stays && otherStays, ball.HolderAnchor == null && ball.GetComponent<Rigidbody>().velocity.y > 0f);
+		World.Frames(36);
+		Assert.Null(Object.FindObjectOfType<CrashEffect>());
 	}
 
 	[Fact]

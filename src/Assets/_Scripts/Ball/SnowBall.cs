@@ -262,5 +262,6 @@ public class SnowBall : MonoBehaviour
 		var ef = PoolManager.Instance.crashEffectPool.Rent();
 		ef.transform.position = transform.GetChild(0).position - mainCamera.transform.forward * transform.localScale.x;
 		ef.transform.localScale = transform.localScale * 0.3f;
+		ef.Play(0.7f, PoolManager.Instance.crashEffectPool, null);
 	}
 }

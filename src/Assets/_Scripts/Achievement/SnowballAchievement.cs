@@ -99,13 +99,13 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         aKill6in1.RegisterRatioTextFunc(() => $"{score.KillPerOneGame}/6");
         aKill6in1.AddListenerOnAchieved(a => ActivePopup.Instance.OpenAchievePopup(a));
 
-        Achievement aKillTotal100 = achiManager.MakeNewAchievement("KillTotal100", "总共击杀50名玩家", () => score.TotalKillCount >= 50);
-        achievements.Add(aKillTotal100);
-        tryConnectAchievementAndSkin("KillTotal100", aKillTotal100);
-        ScoreManager.Instance.OnUpdateKillPerOneGame.Subscribe(count => aKillTotal100.TryAchieving());
-        aKillTotal100.RegisterRatioFunc(() => score.TotalKillCount / 50f);
-        aKillTotal100.RegisterRatioTextFunc(() => $"{score.TotalKillCount}/50");
-        aKillTotal100.AddListenerOnAchieved(a => ActivePopup.Instance.OpenAchievePopup(a));
+        Achievement aKillTotal50 = achiManager.MakeNewAchievement("KillTotal100", "总共击杀50名玩家", () => score.TotalKillCount >= 50);
+        achievements.Add(aKillTotal50);
+        tryConnectAchievementAndSkin("KillTotal100", aKillTotal50);
+        ScoreManager.Instance.OnUpdateKillPerOneGame.Subscribe(count => aKillTotal50.TryAchieving());
+        aKillTotal50.RegisterRatioFunc(() => score.TotalKillCount / 50f);
+        aKillTotal50.RegisterRatioTextFunc(() => $"{score.TotalKillCount}/50");
+        aKillTotal50.AddListenerOnAchieved(a => ActivePopup.Instance.OpenAchievePopup(a));
 
         Achievement aRank1 = achiManager.MakeNewAchievement("Rank1Silver", "达到白银等级", () => score.Rank >= 3);
         achievements.Add(aRank1);

@@ -134,7 +134,7 @@ public class SnowBall : MonoBehaviour
 
 	private void RollModel()
 	{
-		Vector3 posDelta = ((transform.position - prevPos));
+		Vector3 posDelta = transform.position - prevPos;
 		Vector3 revY = Vector3.Cross(Vector3.up, posDelta.normalized);
 		modelTransform.Rotate(revY, posDelta.magnitude * 140f / Size, Space.World);
 	}
